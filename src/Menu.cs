@@ -103,7 +103,7 @@ public class Menu : MonoBehaviour
         }
         if (playerWeapon != null)
         {
-            playerWeapon.NetworkselectedWeapon.PlayerInput = false;
+            playerWeapon.selectedWeapon.PlayerInput = false;
         }
     }
 
@@ -119,7 +119,7 @@ public class Menu : MonoBehaviour
 
         if (playerWeapon != null)
         {
-            playerWeapon.NetworkselectedWeapon.PlayerInput = true;
+            playerWeapon.selectedWeapon.PlayerInput = true;
         }
     }
 }
