@@ -58,7 +58,7 @@ public class AIController : MonoBehaviour
     {
         
         // While the death manager reports dead, this runs every frame, and the Dead case below
-        // switches straight back to Patrol.
+        // holds until the bot has respawned.
         if (DeathCharacter.GetIsDeath() == true)
         {
             ChangeState(AIState.Dead);
@@ -96,7 +96,10 @@ public class AIController : MonoBehaviour
                 }
                 break;
             case AIState.Dead:
-                ChangeState(AIState.Patrol);
+                if (DeathCharacter.GetIsDeath() == false)
+                {
+                    ChangeState(AIState.Patrol);
+                }
                 break;
             default:
                 break;
@@ -109,6 +112,7 @@ public class AIController : MonoBehaviour
         switch (newState)
         {
             case AIState.Patrol:
+                agent.isStopped = false;
                 GotoNextWaypoint();
                 break;
             case AIState.Attack:

@@ -64,7 +64,9 @@ public class GameEndManager : NetworkBehaviour
                 OnGameOver?.Invoke(winnerName); // Déclencher l'événement uniquement ici lors de la fin du jeu
  
                 EndGame(winnerName);
-                
+
+                // The match ends once, with the first player found.
+                break;
             }
         }
     }

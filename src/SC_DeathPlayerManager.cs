@@ -16,6 +16,7 @@ public class SC_DeathPlayerManager : MonoBehaviour
     public GameObject CharacterPrefab;
     private bool isDead = false;
     private Player playerController;
+    private bool playerControllerEnabled;
     private Rigidbody rb;
 
     private void Start()
@@ -48,6 +49,7 @@ public class SC_DeathPlayerManager : MonoBehaviour
 
         if (playerController != null)
         {
+            playerControllerEnabled = playerController.enabled;
             playerController.enabled = false; // Désactiver le contrôle du joueur pendant la mort
 
         }
@@ -81,7 +83,7 @@ public class SC_DeathPlayerManager : MonoBehaviour
 
         if (playerController != null)
         {
-            playerController.enabled = true; // Réactiver le contrôle du joueur
+            playerController.enabled = playerControllerEnabled; // Rendre au contrôle du joueur l'état qu'il avait avant la mort
         }
 
         // HP is restored before isDead clears, so Update does not see zero HP and die again.

@@ -65,6 +65,9 @@ public class ScoreBoard : MonoBehaviour
                 // Find the button within the panel
                 Button voteButton = Panels[i].transform.Find("PlayerVote").GetComponent<Button>();
 
+                // The panel may have held the local player in an earlier frame; only the local check below locks it.
+                voteButton.interactable = true;
+
                 // Remove existing listeners to avoid multiple calls
                 voteButton.onClick.RemoveAllListeners();
 
