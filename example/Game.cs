@@ -292,7 +292,7 @@ public static class Game
         {
             Vignette vignette = null;
             c.GetComponent<PostProcessVolume>()?.profile.TryGetSettings(out vignette);
-            Console.WriteLine("camera " + Path(c.transform) + (vignette != null && vignette.enabled.value ? " vignette " + vignette.intensity.value.ToString("F2") : ""));
+            Console.WriteLine("camera " + Path(c.transform) + " facing " + c.transform.eulerAngles + (vignette != null && vignette.enabled.value ? " vignette " + vignette.intensity.value.ToString("F2") : ""));
         }
         Console.WriteLine("cursor " + Cursor.lockState + (Cursor.visible ? " visible" : " hidden"));
         foreach (Graphic g in Object.FindObjectsOfType<Graphic>().Where(g => g.enabled))
@@ -302,7 +302,8 @@ public static class Game
             Console.WriteLine(what + " " + g.color);
         }
         foreach (var (color, position) in GUI.drawn) Console.WriteLine("gui " + position + " " + color);
-        foreach (Collider c in Object.FindObjectsOfType<Collider>().Where(c => c.enabled))
-            Console.WriteLine("object " + Path(c.transform) + " layer " + LayerMask.LayerToName(c.gameObject.layer) + " at " + c.transform.position + " facing " + c.transform.eulerAngles);
+        foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            Console.WriteLine("object " + Path(c.transform) + " layer " + LayerMask.LayerToName(c.gameObject.layer) + " at " + c.transform.position + " facing " + c.transform.eulerAngles
+                + " holding [" + string.Join(", ", c.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) + "]");
     }
 }

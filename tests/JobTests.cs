@@ -82,6 +82,7 @@ public class JobTests : GameTest
         var weapons = Local.GetComponent<SC_WeaponManager>();
         Assert.Equal(29, weapons.primaryWeapon.bulletsPerMagazine);
         Assert.True(Fired(Local));
+        Assert.NotEqual(0, weapons.primaryWeapon.transform.localEulerAngles.y);
         Run("wait 0.2");
         Assert.Equal(75, bot.GetComponent<Character>().GetCurrentHp());
         Assert.True(Find<SC_Bullet>("Bullet(Clone)").HasHit);
