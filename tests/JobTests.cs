@@ -140,7 +140,8 @@ public class JobTests : GameTest
         Place(Local, 30, 30);
         Vector3 start = bot.transform.position;
         Run("wait 1");
-        Assert.Equal(3.5f, (bot.transform.position - start).magnitude, 1);
+        Vector3 walked = bot.transform.position - start;
+        Assert.Equal(3.5, System.Math.Sqrt(walked.x * walked.x + walked.z * walked.z), 1);
         Place(bot, 0, 0);
         SC_Bullet.bulletPos = new Vector3(10, 0, 0);
         bot.GetComponent<Character>().ApplyDamage(10);

@@ -223,7 +223,7 @@ namespace UnityEngine
         public static Color color = Color.white;
         // Stand-in only: what the last OnGUI drew, for the host to show.
         public static List<(Color color, Rect position)> drawn = new();
-        public static void DrawTexture(Rect position, Texture image) => drawn.Add((color, position));
+        public static void DrawTexture(Rect position, Texture2D image) => drawn.Add((color, position));
     }
 
     public struct Rect
@@ -238,8 +238,7 @@ namespace UnityEngine
         public static int width = 1920, height = 1080;
     }
 
-    public class Texture : Object { }
-    public class Texture2D : Texture { public static Texture2D whiteTexture = new Texture2D { name = "white" }; }
+    public class Texture2D : Object { public static Texture2D whiteTexture = new Texture2D { name = "white" }; }
     public class Sprite : Object { }
 
     public class Camera : Behaviour
