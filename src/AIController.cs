@@ -113,6 +113,7 @@ public class AIController : MonoBehaviour
         {
             case AIState.Patrol:
                 agent.isStopped = false;
+                Target = null;
                 GotoNextWaypoint();
                 break;
             case AIState.Attack:
@@ -177,10 +178,8 @@ public class AIController : MonoBehaviour
 
         Quaternion targetRotation = Quaternion.LookRotation(SC_Bullet.bulletPos - transform.position);
 
-        float rotationSpeed = 50f;
-
-        // At 50°/s and 60 fps this is about 0.83° per frame, so the bot turns gradually.
-        transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, rotationSpeed * Time.deltaTime);
+        // The damage flag lasts one frame, so the bot turns toward the shot at once.
+        transform.rotation = targetRotation;
 
     }
 

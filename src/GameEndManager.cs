@@ -22,7 +22,8 @@ public class GameEndManager : NetworkBehaviour
     public delegate void GameOverHandler(string winningPlayerId);
     public static event GameOverHandler OnGameOver;
 
-    void Start()
+    // Each start of the host spawns this object again, so each match counts from 0.
+    void OnEnable()
     {
         if (NetworkServer.active)
         {

@@ -27,15 +27,10 @@ public class Player : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-    }
-
-    private void FixedUpdate()
-    {
-
         if (EnableInput == true)
         {
-            // Mouse input is scaled by fixedDeltaTime. At the default 0.02 s step, 400 gives 8
-            // degrees per unit of axis.
+            // The mouse gives one delta a frame, so it is read here, once a frame. It stays scaled by
+            // fixedDeltaTime: at the default 0.02 s step, 400 gives 8 degrees per unit of axis.
             float rotationX = Input.GetAxis("Mouse X") * rotationSpeed * Time.fixedDeltaTime;
             float rotationY = Input.GetAxis("Mouse Y") * rotationSpeed * Time.fixedDeltaTime;
 
@@ -53,6 +48,14 @@ public class Player : MonoBehaviour
             // Appliquer la rotation horizontale au joueur
 
             transform.Rotate(0, rotationX, 0);
+        }
+    }
+
+    private void FixedUpdate()
+    {
+
+        if (EnableInput == true)
+        {
 
             // Translate works in local space, so movement follows the body's facing. Full input
             // moves 5 × 0.02 = 0.1 units per step.

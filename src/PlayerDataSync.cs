@@ -31,6 +31,13 @@ public class PlayerDataSync : NetworkBehaviour
         SkinIndex = _SkinIndex;
     }
 
+    // Commande pour modifier le PlayerName sur le serveur et notifier tous les clients
+    [Command]
+    public void CmdSetPlayerName(string _PlayerName)
+    {
+        PlayerName = _PlayerName;
+    }
+
     private void OnKillChange(int oldValue, int NewValue)
     {
         if (oldValue != NewValue)
@@ -40,11 +47,10 @@ public class PlayerDataSync : NetworkBehaviour
         
     }
 
-    // Commande pour modifier le KillCount sur le serveur et notifier tous les clients
+    // Commande du client : le serveur garde son propre KillCount (AddKill), la valeur envoyée n'est pas reprise
     [Command]
     public void CmdSetKillCount(int _KillCount)
     {
-        KillCount = _KillCount;
         OnKillChange(_KillCount, KillCount);
     }
 
@@ -61,11 +67,10 @@ public class PlayerDataSync : NetworkBehaviour
         }
     }
 
-    // Commande pour modifier le DeathCount sur le serveur et notifier tous les clients
+    // Commande du client : le serveur garde son propre DeathCount (AddDeath), la valeur envoyée n'est pas reprise
     [Command]
     public void CmdSetDeathCount(int _DeathCount)
     {
-        DeathCount = _DeathCount;
         OnDeathChange(_DeathCount, DeathCount);
     }
 
@@ -100,6 +105,8 @@ public class PlayerDataSync : NetworkBehaviour
         SkinIndex = LocalPlayerData.GetPlayerSkinIndex();
 
         // Envoyer les valeurs mises à jour au serveur
+        CmdSetPlayerName(PlayerName);
+        CmdSetSkinIndex(SkinIndex);
         CmdSetKillCount(KillCount);
         CmdSetDeathCount(DeathCount);
     }

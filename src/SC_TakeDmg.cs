@@ -33,10 +33,11 @@ public class SC_TakeDmg : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // A new coroutine starts on every frame this is true. Each one resets the shared intensity
-        // to 0.4.
+        // On every frame this is true, the fade under way stops and a new one starts from 0.4, so
+        // only one coroutine lowers the shared intensity.
         if (character.GetTookDmg())
         {
+            StopAllCoroutines();
             StartCoroutine(TakeDamageEffect());
         }
     }

@@ -125,6 +125,7 @@ public class SC_Ui : MonoBehaviour
         {
             player = NetworkClient.localPlayer.GetComponent<Player>();
             WeaponManager = player.GetComponent<SC_WeaponManager>();
+            character = player.GetComponent<Character>();
             PlayerName.text = player.name;
         }
         else

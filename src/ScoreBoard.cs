@@ -65,8 +65,10 @@ public class ScoreBoard : MonoBehaviour
                 // Find the button within the panel
                 Button voteButton = Panels[i].transform.Find("PlayerVote").GetComponent<Button>();
 
-                // The panel may have held the local player in an earlier frame; only the local check below locks it.
+                // The panel may have held the local player in an earlier frame; only the local check below locks it
+                // and colours it.
                 voteButton.interactable = true;
+                Panels[i].GetComponents<Image>()[0].color = DefaultColorPanel;
 
                 // Remove existing listeners to avoid multiple calls
                 voteButton.onClick.RemoveAllListeners();

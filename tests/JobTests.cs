@@ -68,7 +68,7 @@ public class JobTests : GameTest
         Run("hold Vertical 1", "wait 1", "hold Vertical 0");
         Assert.Equal(5, Local.transform.position.x, 0);
         Run("hold Mouse X 1", "wait 0.1", "hold Mouse X 0", "hold Mouse Y 10", "wait 1", "hold Mouse Y 0");
-        Assert.Equal(130, Local.transform.eulerAngles.y, 1);
+        Assert.Equal(138, Local.transform.eulerAngles.y, 1); // 6 frames of 8°
         Assert.Equal(280, Local.GetComponent<Player>().PlayerCamera.localEulerAngles.x, 1);
     }
 
@@ -131,6 +131,10 @@ public class JobTests : GameTest
         NetworkManager.singleton.StopHost();
         Run("wait 0.1");
         Assert.Null(Find<SC_Ui>("UI"));
+        Run("click Host");
+        Local.GetComponent<Character>().ApplyDamage(30);
+        Run("wait 0.1");
+        Assert.Equal("70", Text("Hp"));
     }
 
     [Fact]
@@ -143,14 +147,16 @@ public class JobTests : GameTest
         Vector3 walked = bot.transform.position - start;
         Assert.Equal(3.5, System.Math.Sqrt(walked.x * walked.x + walked.z * walked.z), 1);
         Place(bot, 0, 0);
-        SC_Bullet.bulletPos = new Vector3(10, 0, 0);
-        bot.GetComponent<Character>().ApplyDamage(10);
-        Run("wait 0.1");
-        Assert.InRange(bot.transform.eulerAngles.y, 0.5f, 5);
-        Place(bot, 0, 0);
         Place(Local, 0, 5);
         Run("wait 0.1");
         Assert.True(Fired(bot));
+        Place(Local, 30, 30);
+        Run("wait 0.1");
+        Place(bot, 0, 0);
+        SC_Bullet.bulletPos = new Vector3(10, 0, 0);
+        bot.GetComponent<Character>().ApplyDamage(10);
+        Run("wait 0.1");
+        Assert.Equal(90, bot.transform.eulerAngles.y, 1);
     }
 
     [Fact]
@@ -192,6 +198,8 @@ public class JobTests : GameTest
         Assert.Single(log.ToString().Split('\n'), l => l.StartsWith("Log: Game Over! Winner: "));
         Assert.Equal(3, log.ToString().Split('\n').Count(l => l.Contains("est bien un bot, le joueur a fait le bon choix !")));
         Assert.False(NetworkServer.active);
+        Run("click Host", "wait 0.1");
+        Assert.True(NetworkServer.active);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System.Linq;
 using Mirror;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The rules, branches and error paths that the jobs rest on, and the mends of the bots' dead state and respawn.
@@ -89,6 +90,7 @@ public class RuleTests : GameTest
         Run("key Tab", "join", "join", "wait 0.1");
         Character[] people = GameManager.GetAllPlayers().Where(p => !p.CompareTag("npc") && p.gameObject != Local).ToArray();
         var board = Object.FindObjectsOfType<ScoreBoard>().Single();
+        Assert.Equal(Color.blue, board.Panels[board.GetPanelIndex(bots[2].GetComponent<Character>())].GetComponent<Image>().color);
         Run($"click Panel{board.GetPanelIndex(bots[2].GetComponent<Character>()) + 1}/PlayerVote", $"click Panel{board.GetPanelIndex(people[0]) + 1}/PlayerVote");
         Local.GetComponent<PlayerDataSync>().KillCount = 25;
         Run("wait 0.1");

@@ -80,8 +80,6 @@ namespace UnityEngine
         public static Quaternion LookRotation(Vector3 forward) =>
             Euler(-MathF.Asin(Mathf.Clamp(forward.normalized.y, -1, 1)) * Mathf.Rad2Deg, MathF.Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 0);
 
-        static float Angle(Quaternion a, Quaternion b) => 2 * MathF.Acos(MathF.Min(MathF.Abs(Dot(a, b)), 1)) * Mathf.Rad2Deg;
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -89,12 +87,6 @@ namespace UnityEngine
             var q = new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t, a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t);
             float n = MathF.Sqrt(Dot(q, q));
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            return angle < 1e-3f ? to : Lerp(from, to, maxDegreesDelta / angle);
         }
     }
 

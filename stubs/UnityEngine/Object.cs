@@ -167,6 +167,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.repeats.Add((this, methodName, Time.time + time, repeatRate));
     }
