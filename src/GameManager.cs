@@ -1,7 +1,6 @@
 using Mirror;
 using System.Collections.Generic;
 using UnityEngine;
-using static UnityEngine.EventSystems.StandaloneInputModule;
 
 /// <summary>
 /// Static registry of characters keyed "Player" plus netID; netID "3" gives "Player3".

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI), UnityEngine.Events and the EventSystems' StandaloneInputModule:
+// Stand-in for Unity UI (UnityEngine.UI) and UnityEngine.Events:
 // plain behaviours holding what the scripts set and read; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -28,9 +28,4 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Image image => GetComponent<Image>();
     }
-}
-
-namespace UnityEngine.EventSystems
-{
-    public class StandaloneInputModule { }
 }

@@ -235,8 +235,3 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class CreateAssetMenuAttribute : Attribute { }
 }
-
-namespace UnityEngine.Serialization
-{
-    public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
-}
