@@ -176,10 +176,8 @@ public class AIController : MonoBehaviour
         if (SC_Bullet.bulletPos == Vector3.zero)
             return;
 
-        Quaternion targetRotation = Quaternion.LookRotation(SC_Bullet.bulletPos - transform.position);
-
         // The damage flag lasts one frame, so the bot turns toward the shot at once.
-        transform.rotation = targetRotation;
+        transform.rotation = Quaternion.LookRotation(SC_Bullet.bulletPos - transform.position);
 
     }
 

@@ -37,7 +37,7 @@ public class Mainmenu : MonoBehaviour
 
 
         // worldPositionStays is false, so the skin takes Skinpos's position and rotation.
-        GameObject skin = Instantiate(SelectedSkin, Skinpos.transform, false);
+        Instantiate(SelectedSkin, Skinpos.transform, false);
 
         if (Selection_Character_menu.PlayerName != null)
         {

@@ -156,8 +156,7 @@ public class SC_PlayerSetup : NetworkBehaviour
         Character _player = GetComponent<Character>();
         if (isLocalPlayer)
         {
-            int skinIndex = Mainmenu.SelectedSkinIndex; 
-            CmdSetCharacterSkin(skinIndex);
+            CmdSetCharacterSkin(Mainmenu.SelectedSkinIndex);
         }
         Debug.Log($"{_player} a rejoint avec id : " + _networkID);
         GameManager.RegisterPlayer(_networkID, _player);

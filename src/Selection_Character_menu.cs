@@ -48,8 +48,7 @@ public class Selection_Character_menu : MonoBehaviour
 
     private void SetSkinLengthString(int index)
     {
-        string skinLength = (index + 1).ToString() + " / " + CSkin.Length(); //+1 car le compteur commence a 0 pour éviter qu'il dise que là on en est a 0/6
-        SkinNbText.text = skinLength;
+        SkinNbText.text = (index + 1).ToString() + " / " + CSkin.Length(); //+1 car le compteur commence a 0 pour éviter qu'il dise que là on en est a 0/6
 
     }
 
