@@ -133,9 +133,9 @@ public class AIController : MonoBehaviour
     private bool PlayerInSight()
     {
 
-        Collider[] ennemiPosition = Physics.OverlapSphere(transform.position, detectionRange);
+        Collider[] ennemiColliders = Physics.OverlapSphere(transform.position, detectionRange);
 
-        foreach (Collider ennemi in ennemiPosition)
+        foreach (Collider ennemi in ennemiColliders)
         {
             // Colliders under the bot's own root are skipped so it never targets itself.
             if (ennemi.transform.root != transform) // Vérifie si l'objet n'est pas le bot lui-même

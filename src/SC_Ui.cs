@@ -94,10 +94,10 @@ public class SC_Ui : MonoBehaviour
                 {
                     GameObjetName.color = Color.green;
                 }
-                Character testchr = hit.transform.gameObject.GetComponent<Character>();
-                if (testchr != null)
+                Character targetCharacter = hit.transform.gameObject.GetComponent<Character>();
+                if (targetCharacter != null)
                 {
-                    PlayerHp.text = "HP : " + testchr.GetCurrentHp();
+                    PlayerHp.text = "HP : " + targetCharacter.GetCurrentHp();
                     PlayerHp.gameObject.SetActive(true);
                 }
                 else
