@@ -81,10 +81,6 @@ public class AIController : MonoBehaviour
                     HandleTakeDmg();
                     ChangeState(AIState.Attack);
                 }
-                else
-                {
-                    break;
-                }
 
                 break;
 

@@ -44,8 +44,6 @@ public class Menu : MonoBehaviour
                 break;
             }
         }
-
-        GameManager.GetAllPlayers();
     }
 
 
