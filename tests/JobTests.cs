@@ -7,11 +7,11 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test a job of shared/JOBS.md.
+// One test for each job the game offers, run through the host as a player runs it.
 public class JobTests : GameTest
 {
     [Fact]
-    public void Job1_NextShowsTheSkinsInTurnAndConfirmKeepsSkinIndexAndName()
+    public void NextShowsTheSkinsInTurnAndConfirmKeepsSkinIndexAndName()
     {
         Run("load SelectionSkinCharacter", "click Next");
         Assert.Equal(("Scout", "2 / 3"), (Find<Text>("Title").text, Find<Text>("SkinNb").text));
@@ -23,7 +23,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job2_MainMenuShowsTheSkinOnATurningStandSwitchesCamerasAndOpensScenes()
+    public void MainMenuShowsTheSkinOnATurningStandSwitchesCamerasAndOpensScenes()
     {
         Run("load S_MainMenu");
         Transform stand = Find<SC_RotationScene>("Skinpos").transform;
@@ -40,7 +40,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job3_HostSpawnsThePlayerAndNamedBotsAndAJoinerToAFullMatchReplacesABot()
+    public void HostSpawnsThePlayerAndNamedBotsAndAJoinerToAFullMatchReplacesABot()
     {
         Selection_Character_menu.PlayerName = "Bob";
         Mainmenu.SelectedSkinIndex = 2;
@@ -61,7 +61,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job4_AxesMoveTheBodyAlongItsFacingAndTheMouseTurnsItAndPitchesTheCamera()
+    public void AxesMoveTheBodyAlongItsFacingAndTheMouseTurnsItAndPitchesTheCamera()
     {
         Host(0);
         Place(Local, 0, 0, 90);
@@ -73,7 +73,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job5_Mouse0FiresABulletThatHitsAndDamagesRReloadsAndAlpha2Switches()
+    public void Mouse0FiresABulletThatHitsAndDamagesRReloadsAndAlpha2Switches()
     {
         GameObject bot = Host(1)[0];
         Place(Local, 0, 0);
@@ -94,7 +94,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job6_DamageFlashesTheVignetteAndDeathHidesTheBodyUntilTheRespawn()
+    public void DamageFlashesTheVignetteAndDeathHidesTheBodyUntilTheRespawn()
     {
         Host(0);
         var character = Local.GetComponent<Character>();
@@ -116,7 +116,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job7_TheHudShowsTimeHpAmmoIconsNameTheTargetAndTheCrosshairWhileConnected()
+    public void TheHudShowsTimeHpAmmoIconsNameTheTargetAndTheCrosshairWhileConnected()
     {
         Run("load Map1");
         Assert.Null(Find<SC_Ui>("UI"));
@@ -138,7 +138,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job8_BotsPatrolAttackWhatTheySeeAndTurnTowardAShot()
+    public void BotsPatrolAttackWhatTheySeeAndTurnTowardAShot()
     {
         GameObject bot = Host(1)[0];
         Place(Local, 30, 30);
@@ -160,7 +160,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job9_TabShowsTheBoardFreesTheMouseAndStopsInputAndTheButtonsToggleVotes()
+    public void TabShowsTheBoardFreesTheMouseAndStopsInputAndTheButtonsToggleVotes()
     {
         GameObject[] bots = Host();
         Run("key Tab");
@@ -186,7 +186,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_At300SecondsTheMatchEndsOnceJudgesTheVotesAndStopsTheHost()
+    public void At300SecondsTheMatchEndsOnceJudgesTheVotesAndStopsTheHost()
     {
         Host();
         int gameOvers = 0;
@@ -203,7 +203,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_TheDropdownSampleShowsBothValuesOrAnErrorWithoutAChoice()
+    public void TheDropdownSampleShowsBothValuesOrAnErrorWithoutAChoice()
     {
         Run("load Dropdown Sample", "click Button");
         Assert.Equal("Error: Please make a selection", Text("Text"));

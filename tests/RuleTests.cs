@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules, branches and error paths that the jobs rest on, and the mends of the bots' dead state and respawn.
+// The rules, branches and error paths that the jobs rest on.
 public class RuleTests : GameTest
 {
     [Fact]
